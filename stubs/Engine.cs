@@ -25,7 +25,7 @@ public static class Engine
 
     public static IEnumerable<T> Live<T>() => Active().SelectMany(o => o.GetComponents<T>());
 
-    public static GameObject Prefab(string name) => new GameObject(name, false);
+    public static GameObject Prefab(string name, params Type[] components) => new GameObject(name, false, components);
 
     // Disables and destroys every object of the old scene, then builds the new one.
     public static void Load(string name)

@@ -35,22 +35,24 @@ public class GameObject : Object
     internal bool activeSelf = true, destroyed;
     readonly bool inScene;
 
-    public GameObject(string name) : this(name, true)
+    public GameObject(string name, params Type[] components) : this(name, true, components)
     {
     }
 
     // A prefab is not in the scene until it is instantiated.
-    internal GameObject(string name, bool inScene)
+    internal GameObject(string name, bool inScene, params Type[] components)
     {
         this.name = name;
         this.inScene = inScene;
         transform = new Transform { gameObject = this };
         if (inScene) Engine.objects.Add(this);
+        foreach (var type in components) AddComponent(type);
     }
 
-    public T AddComponent<T>() where T : Component, new()
+    public Component AddComponent(Type type)
     {
-        var c = new T { gameObject = this };
+        var c = (Component)Activator.CreateInstance(type);
+        c.gameObject = this;
         components.Add(c);
         if (inScene && activeSelf) Engine.Send(c, "OnEnable");
         return c;
