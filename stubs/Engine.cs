@@ -49,14 +49,13 @@ public static class Engine
         }
         foreach (var b in behaviours.Where(b => b.gameObject.activeSelf)) Send(b, "Update");
 
-        // Frame times are sums of 1/60 s, so a due time is met within a small margin.
-        foreach (var i in invokes.Where(i => i.at <= time + 1e-6).ToList())
+        foreach (var i in invokes.Where(i => Due(i.at)).ToList())
         {
             invokes.Remove(i);
             if (!i.by.gameObject.destroyed) Send(i.by, i.method);
         }
         Physics();
-        foreach (var d in destroys.Where(d => d.at <= time + 1e-6).ToList())
+        foreach (var d in destroys.Where(d => Due(d.at)).ToList())
         {
             destroys.Remove(d);
             if (!d.obj.destroyed) Remove(d.obj);
@@ -64,6 +63,9 @@ public static class Engine
         Input.keysDown.Clear();
         if (nextScene != null) Load(nextScene);
     }
+
+    // Frame times are sums of 1/60 s, so a due time is met within a small margin.
+    static bool Due(double at) => at <= time + 1e-6;
 
     static void Physics()
     {
