@@ -71,8 +71,8 @@ public class Enemy : MonoBehaviour
         // the frame rate.
         if (squeak < 5)
         {
-            // The int overload of Random.Range excludes the upper bound, so this always returns 0.
-            int sound = Random.Range(0, 1);
+            // The int overload of Random.Range excludes the upper bound: squeak 0 or 1.
+            int sound = Random.Range(0, 2);
             audioSources[sound].Play();
         }
 

@@ -58,9 +58,8 @@ public class UIControl : MonoBehaviour
     // adds +0.5f
     public void fillBar()
     {
-        // Adds to the fill read during the last Update, so any drain since then is lost.
         // fillAmount is clamped to 1.
-        InfectionBar.setFill(cur_fill + 0.5f);
+        InfectionBar.setFill(InfectionBar.getFill() + 0.5f);
     }
 
 

@@ -187,6 +187,13 @@ public class JobTests
             Assert.Equal(before[i] - 1, Distance(enemies[i]), 0.01);
             Assert.Equal((Math.Atan2(-p.y, -p.x) * 180 / Math.PI + 360) % 360, enemies[i].transform.rotation.eulerAngles.z, 0.01);
         }
+        // A seed whose first rolls squeak with the second sound; this frame's first rolls are the enemies'.
+        int seed = -1;
+        do UnityEngine.Random.InitState(++seed);
+        while (UnityEngine.Random.Range(0, 1000000) >= 5 || UnityEngine.Random.Range(0, 2) != 1);
+        UnityEngine.Random.InitState(seed);
+        Run("1");
+        Assert.Contains(enemies, e => e.GetComponents<AudioSource>()[1].plays == 1);
     }
 
     [Fact]
@@ -300,7 +307,8 @@ public class JobTests
         Run("click startGame", "1800 d");
         float fill = Bar;
         Give("Clock", 1);
-        Assert.Equal(fill + 0.5, Bar, 0.0001);
+        // The frame drains the bar first, then the pickup adds to what is left.
+        Assert.Equal(fill - 0.02 / 60 + 0.5, Bar, 0.00001);
     }
 
     [Fact]
