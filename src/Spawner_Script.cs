@@ -59,11 +59,11 @@ public class Spawner_Script : MonoBehaviour
                 float y = UnityEngine.Random.Range(-5, 5);
                 if (special == 0)
                 {
-                    GameObject clone = Instantiate(specialSpawn, new Vector3(transform.position.x + x, transform.position.y + y),
+                    Instantiate(specialSpawn, new Vector3(transform.position.x + x, transform.position.y + y),
         Quaternion.identity, parent.transform);
                 } else
                 {
-                    GameObject clone = Instantiate(spawned, new Vector3(transform.position.x + x, transform.position.y + y),
+                    Instantiate(spawned, new Vector3(transform.position.x + x, transform.position.y + y),
         Quaternion.identity, parent.transform);
                 }
             }
