@@ -18,7 +18,7 @@ public class Player : MonoBehaviour
     private bool Alive = true;
 
     private float FloatSpeed;
-    private float FloatAttackSpeed;
+    private float FloatAttackInterval;
     private float FloatAttackCooldown;
     private int IntMaxBullets;
     private int SpeedTier;
@@ -39,8 +39,8 @@ public class Player : MonoBehaviour
         anim = GetComponent<Animator>();
 
         FloatSpeed = 10f;
-        FloatAttackSpeed = .5f;
-        FloatAttackCooldown = FloatAttackSpeed;
+        FloatAttackInterval = .5f;
+        FloatAttackCooldown = FloatAttackInterval;
         IntMaxBullets = 100;
         SpeedTier = 0;
         CollectedThisTier = 0;
@@ -102,7 +102,7 @@ public class Player : MonoBehaviour
         // Nothing is ever added to ListBullets, so this trim never runs.
         if (ListBullets.Count > IntMaxBullets) ListBullets.RemoveAt(0);
 
-        if (FloatAttackCooldown >= FloatAttackSpeed)
+        if (FloatAttackCooldown >= FloatAttackInterval)
         {
             Instantiate(GameObjectBullet, new Vector3(GameObjectBulletSpawnPos.transform.position.x, GameObjectBulletSpawnPos.transform.position.y), transform.rotation);
             FloatAttackCooldown = 0;
@@ -138,7 +138,7 @@ public class Player : MonoBehaviour
                 {
                     CollectedThisTier = 0;
                     SpeedTier++;
-                    FloatAttackSpeed -= .1f / SpeedTier;
+                    FloatAttackInterval -= .1f / SpeedTier;
                     FloatSpeed += .1f;
                 }
                 else { CollectedThisTier++; }
